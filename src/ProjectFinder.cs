@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.IO;
+
+namespace JalmeDor
+{
+  public class ProjectFinder
+  {
+    /// <summary>
+    /// Without a recursion option, this does a breadth-first walk. The list grows while it is being
+    /// iterated, so each found folder is itself searched.
+    /// </summary>
+    public static List<string> GetDirectories(string path, string searchPattern = "*", SearchOption searchOption = SearchOption.AllDirectories)
+    {
+      if (!Directory.Exists(path))
+      {
+        return new List<string>();
+      }
+
+      if (searchOption == SearchOption.TopDirectoryOnly)
+      {         
+        try
+        {
+          return Directory.GetDirectories(path, searchPattern).ToList();
+        }
+        catch (UnauthorizedAccessException)
+        {
+          return new List<string>();
+        }
+      }
+      
+      // Calls the private two-argument overload, because no SearchOption is passed.
+      var directories = new List<string>(GetDirectories(path, searchPattern));
+
+      for (var i = 0; i < directories.Count; i++)
+      {
+        directories.AddRange(GetDirectories(directories[i], searchPattern));
+      }
+
+      return directories;
+    }
+
+    private static List<string> GetDirectories(string path, string searchPattern)
+    {
+      if (!Directory.Exists(path))
+      {
+        return new List<string>();
+      }
+
+      try
+      {
+        return Directory.GetDirectories(path, searchPattern).ToList();
+      }
+      catch (UnauthorizedAccessException)
+      {
+        return new List<string>();
+      }
+    }
+
+    /// <summary>
+    /// Recursive mode gathers files from subfolders only; files directly in the given path are not
+    /// included.
+    /// </summary>
+    public static List<string> GetFiles(string path, string searchPattern = "*", SearchOption searchOption = SearchOption.TopDirectoryOnly)
+    {
+      if (!Directory.Exists(path))
+      {
+        return new List<string>();
+      }
+
+      if (searchOption == SearchOption.TopDirectoryOnly)
+      {
+        try
+        {
+          return Directory.GetFiles(path, searchPattern).ToList();
+        }
+        catch (UnauthorizedAccessException)
+        {
+          return new List<string>();
+        }
+      }
+      
+      // The file pattern is also used to filter folder names, so with "*.exe" only folders whose
+      // names match are searched.
+      var directories = new List<string>(GetDirectories(path, searchPattern));
+      var files = new List<string>();
+
+      for (var i = 0; i < directories.Count; i++)
+      {
+        files.AddRange(GetFiles(directories[i], searchPattern));
+      }
+
+      return files;
+    }
+
+    private static List<string> GetFiles(string path, string searchPattern)
+    {
+      if (!Directory.Exists(path))
+      {
+        return new List<string>();
+      }
+
+      try
+      {
+        return Directory.GetFiles(path, searchPattern).ToList();
+      }
+      catch (UnauthorizedAccessException)
+      {
+        return new List<string>();
+      }
+    }
+
+  }
+}
