@@ -20,12 +20,8 @@ namespace JalmeDor
       set { SetValue(IndexProperty, value); }
     }
 
-    /// <summary>
-    /// The default metadata value is the int 0 boxed, not 0f, while the property type is float; the
-    /// default must be of the registered type for the store to accept it.
-    /// </summary>
     public static readonly DependencyProperty PosXProperty
-      = DependencyProperty.Register("PosX", typeof(float), typeof(Bookmark), new PropertyMetadata(0));
+      = DependencyProperty.Register("PosX", typeof(float), typeof(Bookmark), new PropertyMetadata(0f));
     /// <summary>
     ///  Player Position X; +X is  North (Front)
     /// </summary>
@@ -36,7 +32,7 @@ namespace JalmeDor
     }
 
     public static readonly DependencyProperty PosYProperty
-      = DependencyProperty.Register("PosY", typeof(float), typeof(Bookmark), new PropertyMetadata(0));
+      = DependencyProperty.Register("PosY", typeof(float), typeof(Bookmark), new PropertyMetadata(0f));
     /// <summary>
     /// Player Position Y; +Y is East (Right) 
     /// </summary>
@@ -47,7 +43,7 @@ namespace JalmeDor
     }
 
     public static readonly DependencyProperty PosZProperty
-       = DependencyProperty.Register("PosZ", typeof(float), typeof(Bookmark), new PropertyMetadata(0));
+       = DependencyProperty.Register("PosZ", typeof(float), typeof(Bookmark), new PropertyMetadata(0f));
     /// <summary>
     /// Player Position Z; +Z is  Up
     /// </summary>
@@ -58,7 +54,7 @@ namespace JalmeDor
     }
 
     public static readonly DependencyProperty RollProperty
-       = DependencyProperty.Register("Roll", typeof(float), typeof(Bookmark), new PropertyMetadata(0));
+       = DependencyProperty.Register("Roll", typeof(float), typeof(Bookmark), new PropertyMetadata(0f));
     /// <summary>
     /// Player X Rotation
     /// </summary>
@@ -69,7 +65,7 @@ namespace JalmeDor
     }
 
     public static readonly DependencyProperty PitchProperty
-       = DependencyProperty.Register("Pitch", typeof(float), typeof(Bookmark), new PropertyMetadata(0));
+       = DependencyProperty.Register("Pitch", typeof(float), typeof(Bookmark), new PropertyMetadata(0f));
     /// <summary>
     /// Player Y Rotation
     /// </summary>
@@ -80,7 +76,7 @@ namespace JalmeDor
     }
 
     public static readonly DependencyProperty YawProperty
-       = DependencyProperty.Register("Yaw", typeof(float), typeof(Bookmark), new PropertyMetadata(0));
+       = DependencyProperty.Register("Yaw", typeof(float), typeof(Bookmark), new PropertyMetadata(0f));
     /// <summary>
     /// Player Z Rotation
     /// </summary>

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using Windows.Devices.Display;
 using Windows.Devices.Display.Core;
-using Windows.Graphics.Display;
+using CalbeRix.Configuration;
 
 namespace JalmeDor
 {

@@ -11,9 +11,8 @@ using System.Windows.Input;
 using Windows.Devices.Enumeration;
 using IniParser;
 using IniParser.Model;
-using Windows.Storage;
 using Microsoft.WindowsAPICodePack.Shell;
-using Windows.Storage.Streams;
+using CalbeRix.Configuration;
 using Windows.Gaming.Input;
 using Microsoft.Win32;
 
@@ -100,14 +99,6 @@ namespace JalmeDor
 
         public static async Task<string> Execute()
         {
-            // The resolution list is taken from the first monitor whatever monitor is selected.
-            // With no monitors it stays empty.
-            if (s_monitors.Count > 0)
-            {
-                DisplayProperties monitor = s_monitors.First();
-                s_selectedResolutions = monitor.SupportedResolutions;
-            }
-
             // Saved settings must be read before Load runs, because Load uses the unit index to
             // convert the screen size and the monitor index to decide whether to match
             // resolutions.
@@ -118,6 +109,14 @@ namespace JalmeDor
                     s_selectedMonitorIndex = GetMonitorIndex(settings.SelectedMonitorName);
                 if (settings.SelectedUnitIndex >= 0)
                     s_selectedUnitIndex = settings.SelectedUnitIndex;
+            }
+
+            // The resolution list is a copy of the selected monitor's list, or of the first
+            // monitor's when none is matched. With no monitors it stays empty.
+            if (s_monitors.Count > 0)
+            {
+                DisplayProperties monitor = s_monitors[Math.Max(s_selectedMonitorIndex, 0)];
+                s_selectedResolutions = new List<Dimensions>(monitor.SupportedResolutions);
             }
 
             ResolveDirs();
@@ -143,6 +142,8 @@ namespace JalmeDor
                 selectedMonitor = s_selectedMonitorIndex,
                 selectedResolution = s_selectedResolutionIndex,
                 selectedUnitIndex = s_selectedUnitIndex,
+                screenWidth = s_screenWidthValue,
+                screenHeight = s_screenHeightValue,
                 availablePucks = s_puckIDs,
                 puckConnection = s_pucksConnection,
                 cameraPuckId = s_cameraPuckIDValue,
@@ -344,7 +345,7 @@ namespace JalmeDor
             {
                 // A project is the first top-level folder holding exactly one Content folder,
                 // skipping any path ending in "\Engine".
-                var candidates = ProjectFinder.GetDirectories(s_projectPath, "*", SearchOption.TopDirectoryOnly);
+                var candidates = ProjectFinder.GetDirectories(s_startPath, "*", SearchOption.TopDirectoryOnly);
                 foreach (var c in candidates)
                 {
                     var contentDirs = ProjectFinder.GetDirectories(c, "Content", SearchOption.TopDirectoryOnly);

@@ -59,8 +59,7 @@ namespace JalmeDor
     }
 
     /// <summary>
-    /// Recursive mode gathers files from subfolders only; files directly in the given path are not
-    /// included.
+    /// Recursive mode gathers the matching files of the given path and of every folder below it.
     /// </summary>
     public static List<string> GetFiles(string path, string searchPattern = "*", SearchOption searchOption = SearchOption.TopDirectoryOnly)
     {
@@ -81,9 +80,8 @@ namespace JalmeDor
         }
       }
       
-      // The file pattern is also used to filter folder names, so with "*.exe" only folders whose
-      // names match are searched.
-      var directories = new List<string>(GetDirectories(path, searchPattern));
+      // The path itself is searched first, then every folder of the tree below it.
+      var directories = new[] { path }.Concat(GetDirectories(path, "*", SearchOption.AllDirectories)).ToList();
       var files = new List<string>();
 
       for (var i = 0; i < directories.Count; i++)

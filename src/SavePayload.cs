@@ -1,5 +1,6 @@
 using JalmeDor;
 using System.Collections.Generic;
+using CalbeRix.Configuration;
 namespace JalmeDor
 {
     /// <summary>

@@ -34,7 +34,7 @@ namespace JalmeDor
         {
             if (String.IsNullOrEmpty(s_projectPath))
             {
-                List<string> assets = ProjectFinder.GetDirectories(s_projectPath, "*", SearchOption.TopDirectoryOnly);
+                List<string> assets = ProjectFinder.GetDirectories(s_startPath, "*", SearchOption.TopDirectoryOnly);
                 foreach (var asset in assets)
                 {
                     List<string> dirs = ProjectFinder.GetDirectories(asset, "Content", SearchOption.TopDirectoryOnly);
