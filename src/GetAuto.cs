@@ -11,8 +11,8 @@ namespace JalmeDor
   class GetAuto
   {
     /// <summary>
-    /// Static lists persist for the life of the process. Only the ID list is cleared on each run,
-    /// so the status list keeps growing if Execute is called more than once.
+    /// Static lists persist for the life of the process. Both are cleared on each run, so a second
+    /// Execute lists each tracker once.
     /// </summary>
     private static List<string> s_puckIDs = new List<string>();
     private static List<PuckConnection> s_pucksConnection = new List<PuckConnection>();
@@ -32,6 +32,7 @@ namespace JalmeDor
     private static void AutoGetPucks(DeviceInformationCollection deviceInfoCollection)
     {
       s_puckIDs.Clear();
+      s_pucksConnection.Clear();
       foreach (var device in deviceInfoCollection)
       {
         // The position of "LHR" must be greater than 0, so an ID that starts with it is not

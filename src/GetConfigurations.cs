@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Text.Json;
 using System.Threading.Tasks;
@@ -186,9 +187,9 @@ namespace JalmeDor
                 s_cameraPuckIDValue = gameIniData["/Script/QuaroRex.QuaroRexTrackingComponentSteamVR"]["SerialNumber[0]"];
                 s_calibrationPuckIDValue = gameIniData["/Script/QuaroRex.QuaroRexTrackingComponentSteamVR"]["SerialNumber[1]"];
                 if (!string.IsNullOrEmpty(s_screenWidthValue))
-                    s_screenWidthValue = (float.Parse(s_screenWidthValue) * 100f / (s_selectedUnitIndex == 1 ? 2.54d : 1.0d)).ToString();
+                    s_screenWidthValue = (float.Parse(s_screenWidthValue, CultureInfo.InvariantCulture) * 100f / (s_selectedUnitIndex == 1 ? 2.54d : 1.0d)).ToString(CultureInfo.InvariantCulture);
                 if (!string.IsNullOrEmpty(s_screenHeightValue))
-                    s_screenHeightValue = (float.Parse(s_screenHeightValue) * 100f / (s_selectedUnitIndex == 1 ? 2.54d : 1.0d)).ToString();
+                    s_screenHeightValue = (float.Parse(s_screenHeightValue, CultureInfo.InvariantCulture) * 100f / (s_selectedUnitIndex == 1 ? 2.54d : 1.0d)).ToString(CultureInfo.InvariantCulture);
             }
 
             if (engineIniData != null)
@@ -244,7 +245,7 @@ namespace JalmeDor
                             // keyboard-or-gamepad kind all fit, and that has not been loaded yet.
                             // The break stops one line from filling a second entry. bLoaded makes
                             // the first matching line in the file win for each entry.
-                            if (current.Contains(config.Command) && current.Contains("ActionMappings") && !config.bAxisKey && !config.bGamepad && !current.Contains("Key=Gamepad_") && !config.bLoaded)
+                            if (current.Contains("\"" + config.Command + "\"") && current.Contains("ActionMappings") && !config.bAxisKey && !config.bGamepad && !current.Contains("Key=Gamepad_") && !config.bLoaded)
                             {
                                 // The key is everything after the last "Key=", with closing
                                 // parentheses removed. For example, "...Key=Home)" gives "Home".
@@ -268,7 +269,7 @@ namespace JalmeDor
 
                                 break;
                             }
-                            else if (current.Contains(config.Command) && current.Contains("ActionMappings") && !config.bAxisKey && config.bGamepad && current.Contains("Key=Gamepad_") && !config.bLoaded)
+                            else if (current.Contains("\"" + config.Command + "\"") && current.Contains("ActionMappings") && !config.bAxisKey && config.bGamepad && current.Contains("Key=Gamepad_") && !config.bLoaded)
                             {
                                 string keyValue = current.Substring(current.LastIndexOf("Key=") + 4).Replace(")", "");
                                 config.Hotkey = keyValue;
@@ -288,27 +289,27 @@ namespace JalmeDor
                                 break;
                             }
 
-                            else if (current.Contains(config.Command) && current.Contains("AxisMappings") && config.bAxisKey && !config.bGamepad && !current.Contains("Key=Gamepad_") && float.Parse(current.Substring(current.LastIndexOf("Scale=") + 6, 5).Replace(",", "")) == config.AxisValue && !config.bLoaded)
+                            else if (current.Contains("\"" + config.Command + "\"") && current.Contains("AxisMappings") && config.bAxisKey && !config.bGamepad && !current.Contains("Key=Gamepad_") && float.Parse(current.Substring(current.LastIndexOf("Scale=") + 6, 5).Replace(",", ""), CultureInfo.InvariantCulture) == config.AxisValue && !config.bLoaded)
                             {
                                 string keyValue = current.Substring(current.LastIndexOf("Key=") + 4).Replace(")", "");
                                 config.Hotkey = keyValue;
                                 config.HotkeyLabel = HotkeyHelper.GetHotkeyLabel(keyValue);
 
                                 keyValue = current.Substring(current.LastIndexOf("Scale=") + 6, 5).Replace(",", "");
-                                config.AxisValue = float.Parse(keyValue);
+                                config.AxisValue = float.Parse(keyValue, CultureInfo.InvariantCulture);
 
                                 config.bLoaded = true;
 
                                 break;
                             }
-                            else if (current.Contains(config.Command) && current.Contains("AxisMappings") && config.bAxisKey && config.bGamepad && current.Contains("Key=Gamepad_") && float.Parse(current.Substring(current.LastIndexOf("Scale=") + 6, 5).Replace(",", "")) == config.AxisValue && !config.bLoaded)
+                            else if (current.Contains("\"" + config.Command + "\"") && current.Contains("AxisMappings") && config.bAxisKey && config.bGamepad && current.Contains("Key=Gamepad_") && float.Parse(current.Substring(current.LastIndexOf("Scale=") + 6, 5).Replace(",", ""), CultureInfo.InvariantCulture) == config.AxisValue && !config.bLoaded)
                             {
                                 string keyValue = current.Substring(current.LastIndexOf("Key=") + 4).Replace(")", "");
                                 config.Hotkey = keyValue;
                                 config.HotkeyLabel = HotkeyHelper.GetHotkeyLabel(keyValue);
 
                                 keyValue = current.Substring(current.LastIndexOf("Scale=") + 6, 5).Replace(",", "");
-                                config.AxisValue = float.Parse(keyValue);
+                                config.AxisValue = float.Parse(keyValue, CultureInfo.InvariantCulture);
 
                                 config.bLoaded = true;
 
@@ -344,14 +345,14 @@ namespace JalmeDor
             if (string.IsNullOrEmpty(s_projectPath))
             {
                 // A project is the first top-level folder holding exactly one Content folder,
-                // skipping any path ending in "\Engine".
+                // skipping a folder named Engine.
                 var candidates = ProjectFinder.GetDirectories(s_startPath, "*", SearchOption.TopDirectoryOnly);
                 foreach (var c in candidates)
                 {
                     var contentDirs = ProjectFinder.GetDirectories(c, "Content", SearchOption.TopDirectoryOnly);
                     if (contentDirs.Count == 1)
                     {
-                        if (!c.EndsWith("\\Engine"))
+                        if (!c.EndsWith(SystemIOPath.DirectorySeparatorChar + "Engine"))
                         {
                             s_projectPath = c;
                             break;
@@ -372,8 +373,8 @@ namespace JalmeDor
             var exeNames = ProjectFinder.GetFiles(s_projectPath, "*.exe", SearchOption.TopDirectoryOnly);
             foreach (var e in exeNames)
             {
-                ShellObject shellFile = ShellObject.FromParsingName(SystemIOPath.Combine(s_startPath, e));
-                if (shellFile.Properties.System.Company.Value.Contains("Epic Games") && shellFile.Properties.System.FileDescription.Value.Contains("Bootstrap"))
+                using ShellObject shellFile = ShellObject.FromParsingName(SystemIOPath.Combine(s_startPath, e));
+                if (shellFile.Properties.System.Company.Value?.Contains("Epic Games") == true && shellFile.Properties.System.FileDescription.Value?.Contains("Bootstrap") == true)
                 {
                     s_gameExePath = SystemIOPath.Combine(s_startPath, e);
                     break;
@@ -386,8 +387,8 @@ namespace JalmeDor
                 exeNames = ProjectFinder.GetFiles(SystemIOPath.Combine(s_projectPath, "Binaries", "Win64"), "*.exe", SearchOption.TopDirectoryOnly);
                 foreach (var e in exeNames)
                 {
-                    ShellObject shellFile = ShellObject.FromParsingName(SystemIOPath.Combine(s_projectPath, "Binaries", "Win64", e));
-                    if (shellFile.Properties.System.Company.Value.Contains("Epic Games") && shellFile.Properties.System.FileDescription.Value.Contains("UE$"))
+                    using ShellObject shellFile = ShellObject.FromParsingName(SystemIOPath.Combine(s_projectPath, "Binaries", "Win64", e));
+                    if (shellFile.Properties.System.Company.Value?.Contains("Epic Games") == true && shellFile.Properties.System.FileDescription.Value?.Contains("UE4") == true)
                     {
                         s_gameExePath = SystemIOPath.Combine(s_projectPath, "Binaries", "Win64", e);
                         break;
@@ -414,9 +415,9 @@ namespace JalmeDor
 
         private static void AutoGetPucks(DeviceInformationCollection deviceInfoCollection)
         {
-            // Only the ID list is cleared. The connection list keeps growing if this runs more
-            // than once in a process.
+            // Both lists are cleared, so a second run in a process lists each tracker once.
             s_puckIDs.Clear();
+            s_pucksConnection.Clear();
             foreach (DeviceInformation deviceInfo in deviceInfoCollection)
             {
                 // A device counts as a tracker only when its name is exactly "LHR" and its ID

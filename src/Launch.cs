@@ -22,6 +22,9 @@ namespace JalmeDor
     public static string Execute(string path)
     {
       s_startPath = path;
+      // A new path is resolved afresh, not from the project found for an earlier one.
+      s_projectPath = string.Empty;
+      s_gameExePath = string.Empty;
 
       // The result is ignored; a failed resolve shows up only as an empty executable path.
       ResolveDirs();
@@ -48,7 +51,7 @@ namespace JalmeDor
         {
           // The project folder is the first immediate subfolder that holds exactly one "Content"
           // child and is not named Engine.
-          if ((ProjectFinder.GetDirectories(currentBaseDir, "Content", SearchOption.TopDirectoryOnly).Count == 1) && !currentBaseDir.EndsWith("\\Engine"))
+          if ((ProjectFinder.GetDirectories(currentBaseDir, "Content", SearchOption.TopDirectoryOnly).Count == 1) && !currentBaseDir.EndsWith(Path.DirectorySeparatorChar + "Engine"))
           {
             // One directory must be named Content to be considered a valid Project
             s_projectPath = currentBaseDir;
@@ -70,8 +73,8 @@ namespace JalmeDor
       foreach (string file in ProjectFinder.GetFiles(s_projectPath, "*.exe", SearchOption.TopDirectoryOnly))
       {
         // File names from GetFiles are already full paths, so Path.Combine returns them unchanged.
-        ShellObject shellFile = ShellObject.FromParsingName(Path.Combine(s_startPath, file));
-        if (shellFile.Properties.System.Company.Value.Contains("Epic Games") && shellFile.Properties.System.FileDescription.Value.Contains("Bootstrap"))
+        using ShellObject shellFile = ShellObject.FromParsingName(Path.Combine(s_startPath, file));
+        if (shellFile.Properties.System.Company.Value?.Contains("Epic Games") == true && shellFile.Properties.System.FileDescription.Value?.Contains("Bootstrap") == true)
         {
           s_gameExePath = Path.Combine(s_startPath, file);
           break;
@@ -83,8 +86,8 @@ namespace JalmeDor
       {
         foreach (string file in ProjectFinder.GetFiles(Path.Combine(s_projectPath, "Binaries", "Win64"), "*.exe", SearchOption.TopDirectoryOnly))
         {
-          ShellObject shellFile = ShellObject.FromParsingName(Path.Combine(s_projectPath, "Binaries", "Win64", file));
-          if (shellFile.Properties.System.Company.Value.Contains("Epic Games") && shellFile.Properties.System.FileDescription.Value.Contains("UE$"))
+          using ShellObject shellFile = ShellObject.FromParsingName(Path.Combine(s_projectPath, "Binaries", "Win64", file));
+          if (shellFile.Properties.System.Company.Value?.Contains("Epic Games") == true && shellFile.Properties.System.FileDescription.Value?.Contains("UE4") == true)
           {
             s_gameExePath = Path.Combine(s_projectPath, "Binaries", "Win64", file);
             break;

@@ -30,15 +30,18 @@ namespace JalmeDor
         }
       }
       
-      // Calls the private two-argument overload, because no SearchOption is passed.
-      var directories = new List<string>(GetDirectories(path, searchPattern));
+      // Calls the private two-argument overload, because no SearchOption is passed. Every folder
+      // is walked, and the pattern picks the matches listed in each.
+      var directories = new List<string>(GetDirectories(path, "*"));
+      var matches = GetDirectories(path, searchPattern);
 
       for (var i = 0; i < directories.Count; i++)
       {
-        directories.AddRange(GetDirectories(directories[i], searchPattern));
+        directories.AddRange(GetDirectories(directories[i], "*"));
+        matches.AddRange(GetDirectories(directories[i], searchPattern));
       }
 
-      return directories;
+      return matches;
     }
 
     private static List<string> GetDirectories(string path, string searchPattern)

@@ -4,6 +4,7 @@ using Microsoft.WindowsAPICodePack.Shell;
 using JalmeDor;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -88,23 +89,23 @@ namespace JalmeDor
                     // Unit index 0 means centimetres, and any other index means inches. Both
                     // branches store metres. For example, 120 cm becomes 1.2, and 50 in becomes 50
                     // × 0.0254 = 1.27. The value goes to the C++ actor section and to the
-                    // Blueprint section, so both read the same size. float.Parse uses the current
-                    // culture, and a non-numeric entry throws out of this method.
+                    // Blueprint section, so both read the same size. Numbers are read and written with
+                    // a dot in any culture, and a non-numeric entry throws out of this method.
                     if (payload.s_selectedUnitIndex == 0 && !String.IsNullOrEmpty(payload.s_screenHeightValue) && !String.IsNullOrEmpty(payload.s_screenWidthValue))
                     {
                         //write in meters, which is unit expected by UE4
-                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenWidth"] = ((float.Parse(payload.s_screenWidthValue)) / 100d).ToString();
-                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenHeight"] = ((float.Parse(payload.s_screenHeightValue)) / 100d).ToString();
-                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenWidth"] = ((float.Parse(payload.s_screenWidthValue)) / 100d).ToString();
-                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenHeight"] = ((float.Parse(payload.s_screenHeightValue)) / 100d).ToString();
+                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenWidth"] = ((float.Parse(payload.s_screenWidthValue, CultureInfo.InvariantCulture)) / 100d).ToString(CultureInfo.InvariantCulture);
+                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenHeight"] = ((float.Parse(payload.s_screenHeightValue, CultureInfo.InvariantCulture)) / 100d).ToString(CultureInfo.InvariantCulture);
+                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenWidth"] = ((float.Parse(payload.s_screenWidthValue, CultureInfo.InvariantCulture)) / 100d).ToString(CultureInfo.InvariantCulture);
+                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenHeight"] = ((float.Parse(payload.s_screenHeightValue, CultureInfo.InvariantCulture)) / 100d).ToString(CultureInfo.InvariantCulture);
                     }
                     else if (!String.IsNullOrEmpty(payload.s_screenHeightValue) && !String.IsNullOrEmpty(payload.s_screenWidthValue))
                     {
                         //convert inches to meters (what expected by UE4)
-                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenWidth"] = ((float.Parse(payload.s_screenWidthValue)) * 0.0254).ToString();
-                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenHeight"] = ((float.Parse(payload.s_screenHeightValue)) * 0.0254).ToString();
-                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenWidth"] = ((float.Parse(payload.s_screenWidthValue)) * 0.0254).ToString();
-                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenHeight"] = ((float.Parse(payload.s_screenHeightValue)) * 0.0254).ToString();
+                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenWidth"] = ((float.Parse(payload.s_screenWidthValue, CultureInfo.InvariantCulture)) * 0.0254).ToString(CultureInfo.InvariantCulture);
+                        gameini_data["/Script/QuaroRex.QuaroRexCameraActor"]["ScreenHeight"] = ((float.Parse(payload.s_screenHeightValue, CultureInfo.InvariantCulture)) * 0.0254).ToString(CultureInfo.InvariantCulture);
+                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenWidth"] = ((float.Parse(payload.s_screenWidthValue, CultureInfo.InvariantCulture)) * 0.0254).ToString(CultureInfo.InvariantCulture);
+                        gameini_data["/Game/QuaroRex/Blueprints/BP_QuaroRexCamera.BP_QuaroRexCamera_C"]["BPScreenHeight"] = ((float.Parse(payload.s_screenHeightValue, CultureInfo.InvariantCulture)) * 0.0254).ToString(CultureInfo.InvariantCulture);
                     }
 
                     // Slot 0 holds the camera tracker and slot 1 holds the calibration tracker.
@@ -174,22 +175,22 @@ namespace JalmeDor
                             // most one hotkey.
                             foreach (var hotkey in payload.s_hotkeys)
                             {
-                                if (line.Contains(hotkey.Command) && !hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("ActionMappings") && !line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
+                                if (line.Contains("\"" + hotkey.Command + "\"") && !hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("ActionMappings") && !line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
                                 {
                                     hotkey.bSaveNeeded = true;
                                     break;
                                 }
-                                else if (line.Contains(hotkey.Command) && !hotkey.bAxisKey && hotkey.bGamepad && line.Contains("ActionMappings") && line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
+                                else if (line.Contains("\"" + hotkey.Command + "\"") && !hotkey.bAxisKey && hotkey.bGamepad && line.Contains("ActionMappings") && line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
                                 {
                                     hotkey.bSaveNeeded = true;
                                     break;
                                 }
-                                else if (line.Contains(hotkey.Command) && hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("AxisMappings") && !line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
+                                else if (line.Contains("\"" + hotkey.Command + "\"") && hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("AxisMappings") && !line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
                                 {
                                     hotkey.bSaveNeeded = true;
                                     break;
                                 }
-                                else if (line.Contains(hotkey.Command) && hotkey.bAxisKey && hotkey.bGamepad && line.Contains("AxisMappings") && line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
+                                else if (line.Contains("\"" + hotkey.Command + "\"") && hotkey.bAxisKey && hotkey.bGamepad && line.Contains("AxisMappings") && line.Contains("Key=Gamepad_") && !hotkey.bSaveNeeded)
                                 {
                                     hotkey.bSaveNeeded = true;
                                     break;
@@ -252,25 +253,25 @@ namespace JalmeDor
                             //replace hotkeys already in the file
                             foreach (var hotkey in payload.s_hotkeys)
                             {
-                                if (line.Contains(hotkey.Command) && !hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("ActionMappings") && !line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
+                                if (line.Contains("\"" + hotkey.Command + "\"") && !hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("ActionMappings") && !line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
                                 {
                                     line = "ActionMappings=(ActionName=\"" + hotkey.Command + "\",bShift=" + hotkey.bUseShift.ToString() + ",bCtrl=" + hotkey.bUseCtrl.ToString() + ",bAlt=" + hotkey.bUseAlt.ToString() + ",bCmd=False,Key=" + hotkey.Hotkey + ")";
                                     hotkey.bSaveNeeded = false;
                                     break;
                                 }
-                                else if (line.Contains(hotkey.Command) && !hotkey.bAxisKey && hotkey.bGamepad && line.Contains("ActionMappings") && line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
+                                else if (line.Contains("\"" + hotkey.Command + "\"") && !hotkey.bAxisKey && hotkey.bGamepad && line.Contains("ActionMappings") && line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
                                 {
                                     line = "ActionMappings=(ActionName=\"" + hotkey.Command + "\",bShift=" + hotkey.bUseShift.ToString() + ",bCtrl=" + hotkey.bUseCtrl.ToString() + ",bAlt=" + hotkey.bUseAlt.ToString() + ",bCmd=False,Key=" + hotkey.Hotkey + ")";
                                     hotkey.bSaveNeeded = false;
                                     break;
                                 }
-                                else if (line.Contains(hotkey.Command) && hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("AxisMappings") && !line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
+                                else if (line.Contains("\"" + hotkey.Command + "\"") && hotkey.bAxisKey && !hotkey.bGamepad && line.Contains("AxisMappings") && !line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
                                 {
                                     line = "AxisMappings=(AxisName=\"" + hotkey.Command + "\",Scale=" + hotkey.AxisValue + ".000000,Key=" + hotkey.Hotkey + ")";
                                     hotkey.bSaveNeeded = false;
                                     break;
                                 }
-                                else if (line.Contains(hotkey.Command) && hotkey.bAxisKey && hotkey.bGamepad && line.Contains("AxisMappings") && line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
+                                else if (line.Contains("\"" + hotkey.Command + "\"") && hotkey.bAxisKey && hotkey.bGamepad && line.Contains("AxisMappings") && line.Contains("Key=Gamepad_") && hotkey.bSaveNeeded)
                                 {
                                     line = "AxisMappings=(AxisName=\"" + hotkey.Command + "\",Scale=" + hotkey.AxisValue + ".000000,Key=" + hotkey.Hotkey + ")";
                                     hotkey.bSaveNeeded = false;
@@ -308,7 +309,7 @@ namespace JalmeDor
                 foreach (var asset in assets)
                 {
                     List<string> dirs = ProjectFinder.GetDirectories(asset, "Content", SearchOption.TopDirectoryOnly);
-                    if (dirs.Count == 1 && !asset.EndsWith("\\Engine"))//in editor mode the Content folder may contain an Engine folder
+                    if (dirs.Count == 1 && !asset.EndsWith(Path.DirectorySeparatorChar + "Engine"))//in editor mode the Content folder may contain an Engine folder
                     {
                         s_projectPath = asset;
                         break;
@@ -328,9 +329,9 @@ namespace JalmeDor
             {
                 // The executable is first looked for as a bootstrap exe that names the engine's
                 // publisher as its company. When none is found, the Binaries\Win64 folder is
-                // searched. A missing Company or FileDescription property throws here.
-                ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_startPath, file));
-                if (shell.Properties.System.Company.Value.Contains("Epic Games") && shell.Properties.System.FileDescription.Value.Contains("Bootstrap"))
+                // searched. A file without a Company or FileDescription property is skipped.
+                using ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_startPath, file));
+                if (shell.Properties.System.Company.Value?.Contains("Epic Games") == true && shell.Properties.System.FileDescription.Value?.Contains("Bootstrap") == true)
                 {
                     s_gameExePath = Path.Combine(s_startPath, file);
                     break;
@@ -342,8 +343,8 @@ namespace JalmeDor
                 files = ProjectFinder.GetFiles(Path.Combine(s_projectPath, "Binaries", "Win64"), "*.exe", SearchOption.TopDirectoryOnly);
                 foreach (var file in files)
                 {
-                    ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_projectPath, "Binaries", "Win64", file));
-                    if (shell.Properties.System.Company.Value.Contains("Epic Games") && shell.Properties.System.FileDescription.Value.Contains("UE$"))
+                    using ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_projectPath, "Binaries", "Win64", file));
+                    if (shell.Properties.System.Company.Value?.Contains("Epic Games") == true && shell.Properties.System.FileDescription.Value?.Contains("UE4") == true)
                     {
                         s_gameExePath = Path.Combine(s_projectPath, "Binaries", "Win64", file);
                         break;

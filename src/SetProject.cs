@@ -20,6 +20,9 @@ namespace JalmeDor
             // This must be set before ResolveDirs, because the bootstrap executable search
             // combines file names with s_startPath.
             s_startPath = path;
+            // A new path is resolved afresh, not from the project found for an earlier one.
+            s_projectPath = string.Empty;
+            s_gameExePath = string.Empty;
 
             // ResolveDirs runs first, and its result is paired with the original path for the UI.
             c<bool, string> payload = new c<bool, string>(ResolveDirs(), path);
@@ -38,7 +41,7 @@ namespace JalmeDor
                 foreach (var asset in assets)
                 {
                     List<string> dirs = ProjectFinder.GetDirectories(asset, "Content", SearchOption.TopDirectoryOnly);
-                    if (dirs.Count == 1 && !asset.EndsWith("\\Engine"))//in editor mode the Content folder may contain an Engine folder
+                    if (dirs.Count == 1 && !asset.EndsWith(Path.DirectorySeparatorChar + "Engine"))//in editor mode the Content folder may contain an Engine folder
                     {
                         s_projectPath = asset;
                         break;
@@ -54,8 +57,8 @@ namespace JalmeDor
             List<string> files = ProjectFinder.GetFiles(s_projectPath, "*.exe", SearchOption.TopDirectoryOnly);
             foreach (var file in files)
             {
-                ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_startPath, file));
-                if (shell.Properties.System.Company.Value.Contains("Epic Games") && shell.Properties.System.FileDescription.Value.Contains("Bootstrap"))
+                using ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_startPath, file));
+                if (shell.Properties.System.Company.Value?.Contains("Epic Games") == true && shell.Properties.System.FileDescription.Value?.Contains("Bootstrap") == true)
                 {
                     s_gameExePath = Path.Combine(s_startPath, file);
                     break;
@@ -67,8 +70,8 @@ namespace JalmeDor
                 files = ProjectFinder.GetFiles(Path.Combine(s_projectPath, "Binaries", "Win64"), "*.exe", SearchOption.TopDirectoryOnly);
                 foreach (var file in files)
                 {
-                    ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_projectPath, "Binaries", "Win64", file));
-                    if (shell.Properties.System.Company.Value.Contains("Epic Games") && shell.Properties.System.FileDescription.Value.Contains("UE$"))
+                    using ShellObject shell = ShellObject.FromParsingName(Path.Combine(s_projectPath, "Binaries", "Win64", file));
+                    if (shell.Properties.System.Company.Value?.Contains("Epic Games") == true && shell.Properties.System.FileDescription.Value?.Contains("UE4") == true)
                     {
                         s_gameExePath = Path.Combine(s_projectPath, "Binaries", "Win64", file);
                         break;

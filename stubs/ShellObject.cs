@@ -1,6 +1,7 @@
 // Stand-in for the Windows API Code Pack shell (Microsoft.WindowsAPICodePack.Shell), which needs the
 // Windows shell: a file's company and description are read from its version resource with
 // System.Diagnostics.FileVersionInfo.
+using System;
 using System.Diagnostics;
 
 namespace Microsoft.WindowsAPICodePack.Shell
@@ -8,7 +9,7 @@ namespace Microsoft.WindowsAPICodePack.Shell
     /// <summary>
     /// A file and its shell properties.
     /// </summary>
-    public class ShellObject
+    public class ShellObject : IDisposable
     {
         private ShellObject(string path)
         {
@@ -20,6 +21,13 @@ namespace Microsoft.WindowsAPICodePack.Shell
         public static ShellObject FromParsingName(string parsingName)
         {
             return new ShellObject(parsingName);
+        }
+
+        /// <summary>
+        /// Nothing is held open: the version resource is read when the object is made.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 

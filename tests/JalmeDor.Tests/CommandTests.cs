@@ -20,7 +20,8 @@ namespace JalmeDor.Tests
         {
             using (var folder = new GameFolder())
             {
-                folder.Config("Input.ini", "[/Script/Engine.InputSettings]", "ActionMappings=(ActionName=\"LoadMap_01\",bShift=True,bCtrl=False,bAlt=False,bCmd=False,Key=F1)");
+                folder.Config("Input.ini", "[/Script/Engine.InputSettings]", "ActionMappings=(ActionName=\"LoadMap_01\",bShift=True,bCtrl=False,bAlt=False,bCmd=False,Key=F1)",
+                    "AxisMappings=(AxisName=\"QuaroRexCamera_AdjustFocus\",Scale=1.000000,Key=I)");
                 folder.Config("Game.ini", "[/Script/QuaroRex.QuaroRexCameraActor]", "ScreenWidth=1.2", "ScreenHeight=0.5",
                     "[/Script/QuaroRex.QuaroRexTrackingComponentSteamVR]", "SerialNumber[0]=LHR-11111111", "SerialNumber[1]=LHR-22222222");
                 folder.Config("Engine.ini", "[/Script/Engine.GameUserSettings]", "ResolutionSizeX=1920", "ResolutionSizeY=1080");
@@ -31,6 +32,7 @@ namespace JalmeDor.Tests
                 Assert.Equal("F1", (string)report["configKeys"][0]["Hotkey"]);
                 Assert.True((bool)report["configKeys"][0]["bUseShift"]);
                 Assert.Equal("One", (string)report["allKeys"][0]["Hotkey"]);
+                Assert.Equal("I", (string)report["configKeys"].Single(k => (string)k["CommandLabel"] == "Adjust Focus (+)")["Hotkey"]);
                 Assert.Equal("LHR-11111111", (string)report["cameraPuckId"]);
                 Assert.Equal("LHR-22222222", (string)report["calibrationPuckId"]);
                 Assert.Equal(120, Number(report["screenWidth"]), 3);
@@ -99,6 +101,7 @@ namespace JalmeDor.Tests
         {
             using (var folder = new GameFolder())
             {
+                Directory.CreateDirectory(Path.Combine(folder.Root, "Engine", "Content"));
                 JObject found = JObject.Parse(folder.Run("project", folder.Game).Out);
                 JObject missing = JObject.Parse(folder.Run("project", folder.Root).Out);
 

@@ -11,7 +11,9 @@ namespace JalmeDor.Tests
 {
     /// <summary>
     /// A temporary folder that holds a packaged game (MyGame/Content), LocalAppData, HOME and the
-    /// stand-ins' files, and runs the built JalmeDor.exe in it under Mono as the editor does.
+    /// stand-ins' files, and runs the built JalmeDor.exe in it under Mono as the editor does. The
+    /// project also holds an exe without version information, and the runs use a locale that
+    /// writes decimal commas, while the ini files keep dots.
     /// </summary>
     public sealed class GameFolder : IDisposable
     {
@@ -27,6 +29,7 @@ namespace JalmeDor.Tests
         {
             Directory.CreateDirectory(Path.Combine(Project, "Content"));
             Directory.CreateDirectory(Path.Combine(Root, "home"));
+            File.WriteAllText(Path.Combine(Project, "CrashReportClient.exe"), "");
             File.Delete(s_settingsPath);
             Displays("DELL U2415|Hdmi|1920|1080|true");
         }
@@ -58,6 +61,7 @@ namespace JalmeDor.Tests
             };
             info.EnvironmentVariables["LocalAppData"] = Path.Combine(Root, "lad");
             info.EnvironmentVariables["HOME"] = Path.Combine(Root, "home");
+            info.EnvironmentVariables["LANG"] = "de_DE.UTF-8";
             info.EnvironmentVariables["STUB_DISPLAYS"] = Path.Combine(Root, "displays.txt");
             info.EnvironmentVariables["STUB_DEVICES"] = Path.Combine(Root, "devices.txt");
             using (Process process = Process.Start(info))
