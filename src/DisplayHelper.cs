@@ -47,7 +47,7 @@ namespace JalmeDor
           display.NativeResolution = new Dimensions(monitor.NativeResolutionInRawPixels.Width, monitor.NativeResolutionInRawPixels.Height);
           // Worked example: 1920 by 1080 gives about 1.778, which passes the 1.25, 1.33 and 1.77
           // gates but not the 2.0 gate.
-          display.AspectRatio = (float)monitor.NativeResolutionInRawPixels.Width / (float)monitor.NativeResolutionInRawPixels.Height;
+          display.AspectRatio = (float)monitor.NativeResolutionInRawPixels.Width / monitor.NativeResolutionInRawPixels.Height;
           display.SupportedResolutions = GetSupportedResolutions(display.NativeResolution, display.AspectRatio);
           display.bIsConnected = target.IsConnected;
           displays.Add(display);

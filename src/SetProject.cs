@@ -25,7 +25,7 @@ namespace JalmeDor
             s_gameExePath = string.Empty;
 
             // ResolveDirs runs first, and its result is paired with the original path for the UI.
-            c<bool, string> payload = new c<bool, string>(ResolveDirs(), path);
+            Tuple<bool, string> payload = new Tuple<bool, string>(ResolveDirs(), path);
             return JsonSerializer.Serialize(payload);
         }
 
